@@ -1,0 +1,139 @@
+using System;
+using System.Data.SqlClient;
+using System.Configuration;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Web.SessionState;
+
+public partial class t__quarimex_tra_txfliact : System.Web.UI.Page
+{
+    // Variables
+    string G_String, G_Columnas;
+
+    string LX_archi = "";
+    string LX_sql = "";
+    string LX_nusr = "";
+    string LX_nmod = "";
+    string LX_ntra = "";
+    string LX_ntop = "";
+    string LX_nope = "";
+    string LX_segi = "";
+
+    string LX_sta1 = "";
+    string LX_sta2 = "";
+    string LX_sta3 = "";
+
+    string LX_xreg = "";
+    string LX_id = "";
+
+    // Stroed Procedure
+    SqlConnection G_ConectaBD = new SqlConnection(ConfigurationManager.AppSettings["G_DatosBD"]);
+    string G_Clave = "'<procedure-key>'";
+
+    // En Expre Regul
+    string[] G_Col = new string[10];
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+
+        // AREA DE CARGA INICIAL ===============================================================
+
+        LX_segi = string.Format("{0}", Session["SG_segi"]); int S_li = LX_segi.Length;
+        if (S_li.Equals(0)) { LX_segi = "N"; }
+
+        LX_nusr = string.Format("{0}", Session["SG_nusr"]);
+        LX_nmod = string.Format("{0}", Session["SG_nmod"]);
+        LX_ntra = string.Format("{0}", Session["SG_ntra"]);
+        LX_ntop = string.Format("{0}", Session["SG_ntop"]);
+        LX_nope = string.Format("{0}", Session["SG_nope"]);
+        LX_archi = string.Format("{0}", Session["SG_archi"]);
+        LX_xreg = string.Format("{0}", Session["SG_xreg"]);
+        LX_id = string.Format("{0}", Session["SG_id"]);
+
+        LX_xreg = LX_xreg + "::";
+        LX_xreg = LX_xreg.Replace(",::", "");
+
+        // VALIDA SI PRO.ANTE SI EXISTE -------------------------------
+        A0_Exec("quarimex$2013..dt_t$_t$lproc_ant @p0,@p1,@p2,@p3,@p4" + "," + G_Clave,
+                         LX_nusr, LX_nmod, LX_ntra, LX_ntop, LX_nope + "|" + LX_archi);
+        Session["SG_mens"] = G_String;
+
+
+        // EUJECUTA SI VALIDÓ OK ---------------------------------------
+        A0_Exec("quarimex$2013..dt_t$_t$lact @p0,@p1,@p2,@p3,@p4,@p5" + "," + G_Clave,
+                         LX_nusr, LX_nmod, LX_ntra, LX_ntop, LX_nope + "|" + LX_archi, LX_segi);
+        Session["SG_mens"] = G_String;
+
+
+        // VALIDA PRO.DESP SI EXISTE -------------------------------
+        A0_Exec("quarimex$2013..dt_t$_t$lproc_des @p0,@p1,@p2,@p3,@p4" + "," + G_Clave,
+                         LX_nusr, LX_nmod, LX_ntra, LX_ntop, LX_nope + "|" + LX_archi);
+        Session["SG_mens"] = G_String;
+
+
+        Response.Redirect("quarimex_tra_txflifrm.aspx");
+ 
+    }
+    
+    // A0_Exec Sin Resultados --------------------------------------------------------------------------
+    protected void A0_Exec(string instruccionSQL)
+    {
+        A0_Exec(instruccionSQL, new string[0]);
+    }
+
+    // A0_Exec Con Parámetros --------------------------------------------------------------------------
+    protected void A0_Exec(string instruccionSQL, params string[] valores)
+    {
+        SqlCommand procALMACEN = new SqlCommand(instruccionSQL, G_ConectaBD);
+        for (int i = 0; i < valores.Length; i++)
+        {
+            procALMACEN.Parameters.AddWithValue("@p" + i, valores[i]);
+        }
+        G_ConectaBD.Open();
+
+        SqlDataReader rs;
+        rs = procALMACEN.ExecuteReader();
+
+        try
+        {
+            while (rs.Read())
+            {
+                G_String = string.Format("{0}", rs[0]);
+            }
+        } finally {
+            G_ConectaBD.Close();
+       }
+    }
+    
+    // A1_Exec2 CS  -------------------------------------------------
+    protected void A1_Exec2(string instruccionSQL)
+    {
+
+        SqlCommand procALMACEN = new SqlCommand(instruccionSQL, G_ConectaBD);
+        G_ConectaBD.Open();
+
+        SqlDataReader rs;
+        rs = procALMACEN.ExecuteReader();
+
+        try
+        {
+            while (rs.Read())
+            {
+                G_Columnas = string.Format("{0}ç{1}ç{2}", rs[0], rs[1], rs[2]);
+                G_Col = G_Columnas.Split('ç');
+
+                LX_sta1 = G_Col[0];
+                LX_sta2 = G_Col[1];
+                LX_sta3 = G_Col[2];
+            }
+        } finally {
+            G_ConectaBD.Close();
+       }
+
+    }
+
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Configuration;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+/// <summary>
+/// Text-file variant of the insert page: the same flow through the text insert procedure, returning
+/// to the text form.
+/// </summary>
+public class t__quarimex_tra_txfliins : System.Web.UI.Page
+{
+    SqlConnection G_ConectaBD = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["G_DatosBD"]);
+    string G_Clave="'<clave>'";
+    string G_String,  G_Columnas;
+    string[] G_Col=new string[10];
+
+    string LX_archi
+    ,LX_sql
+    ,LX_nusr    ,LX_nmod    ,LX_ntra    ,LX_ntop    ,LX_nope
+    ,LX_sta1    ,LX_sta2    ,LX_sta3;
+    string LX_xreg;
+    protected HtmlForm form1;
+    protected void Page_Load(System.Object sender, System.EventArgs e)
+    {
+        LX_nusr=string.Format("{0}",Session["SG_nusr"]);
+        LX_nmod=string.Format("{0}",Session["SG_nmod"]);
+        LX_ntra=string.Format("{0}",Session["SG_ntra"]);
+        LX_ntop=string.Format("{0}",Session["SG_ntop"]);
+        LX_nope=string.Format("{0}",Session["SG_nope"]);
+        LX_archi=string.Format("{0}",Session["SG_archi"]);
+        LX_xreg=string.Format("{0}",Session["SG_xreg"]);
+        // Removes one trailing comma, as "a,b," gives "a,b".
+        LX_xreg=LX_xreg+"::"; LX_xreg=LX_xreg.Replace(",::","");
+       
+        A0_Exec("quarimex$2013..dt_t$_t$ii @p0,@p1,@p2,@p3,@p4,@p5,"+G_Clave
+        ,LX_nusr,LX_nmod,LX_ntra,LX_ntop,LX_nope+"|"+LX_archi,LX_xreg);
+
+                // Its last returned value becomes the message shown on the text form.
+                A0_Exec("quarimex$2013..dt_t$_t$agrega @p0,@p1,@p2,@p3,"+G_Clave
+                ,LX_nmod,LX_ntra,LX_nope+"|"+LX_archi,LX_nusr);
+        Session["SG_mens"] =G_String;
+        Response.Redirect("quarimex_tra_txflifrm.aspx");
+    }
+    protected void A0_Exec(string instruccionSQL, params object[] valores){
+        SqlCommand myCommand = new SqlCommand(instruccionSQL, G_ConectaBD);
+        for (int i = 0; i < valores.Length; i++)
+        {  myCommand.Parameters.AddWithValue("@p"+i, valores[i] ?? "");   }
+        G_ConectaBD.Open();
+        SqlDataReader dr = myCommand.ExecuteReader();
+        try
+        {
+            while (dr.Read())
+            {  G_String =string.Format("{0}",dr[0]);   }
+        }
+        finally
+        {
+                G_ConectaBD.Close();
+        }
+    }    
+    
+    /// <summary>
+    /// Takes no parameters, so the whole SQL text must be complete.
+    /// </summary>
+    protected void A1_Exec2(string instruccionSQL){
+        SqlCommand myCommand = new SqlCommand(instruccionSQL, G_ConectaBD);
+        G_ConectaBD.Open();
+        SqlDataReader dr = myCommand.ExecuteReader();
+        
+        try
+        {
+            while (dr.Read())
+            {
+                G_Columnas= string.Format("{0}ç{1}ç{2}",dr[0],dr[1],dr[2]); 
+                G_Col=G_Columnas.Split('ç');
+                LX_sta1 =G_Col[0];
+                LX_sta2 =G_Col[1];
+                LX_sta3 =G_Col[2];
+    
+            }
+        }
+        finally
+        {
+                G_ConectaBD.Close();
+        }
+    }    
+}

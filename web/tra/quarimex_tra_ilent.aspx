@@ -1,0 +1,9 @@
+<%@ Page Language="C#" Inherits="t__quarimex_tra_lent" %>
+<!DOCTYPE html>
+<html>
+<head><title>Transaccion</title></head>
+<body>
+  <p>Archivo de trabajo: <%= HttpUtility.HtmlEncode(Session["SG_archi"]) %></p>
+  <a id="continuar" href="quarimex_tra_txflifrm.aspx">Continuar</a>
+</body>
+</html>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="t__quarimex_tra_txfliact" %>

@@ -1,0 +1,22 @@
+<%@ Page Language="C#" Inherits="_quarimex_tra_frm" %>
+<!DOCTYPE html>
+<html>
+<head><title>Archivo de Texto</title></head>
+<body>
+  <form id="form1" runat="server">
+    <h3>Archivo de Texto</h3>
+    <p><asp:Label ID="lblmens" runat="server" /></p>
+    <p>Registro: <asp:TextBox ID="txtid" runat="server" Columns="5" />
+       Valores (separados por comas): <asp:TextBox ID="txtxreg" runat="server" Columns="40" /></p>
+    <p>
+      <asp:LinkButton ID="lnk1" runat="server" CommandArgument="quarimex_tra_txfliins.aspx" OnCommand="lnk_Command" Text="Insertar" />
+      <asp:LinkButton ID="lnk2" runat="server" CommandArgument="quarimex_tra_txfliprep.aspx" OnCommand="lnk_Command" Text="Preparar" />
+      <asp:LinkButton ID="lnk3" runat="server" CommandArgument="quarimex_tra_txfliact.aspx" OnCommand="lnk_Command" Text="Aplicar" />
+      <asp:LinkButton ID="lnk4" runat="server" CommandArgument="quarimex_tra_txflienv_i.aspx" OnCommand="lnk_Command" Text="Enviar" />
+      <asp:LinkButton ID="lnk5" runat="server" CommandArgument="quarimex_tra_txfliactrep_i.aspx" OnCommand="lnk_Command" Text="Reporte" />
+      <asp:LinkButton ID="lnk6" runat="server" CommandArgument="quarimex_tra_txfliprep_i.aspx" OnCommand="lnk_Command" Text="Preparacion" />
+    </p>
+  </form>
+  <iframe id="archivo" src="quarimex_tra_pdvfrm.aspx" width="100%" height="400" frameborder="0"></iframe>
+</body>
+</html>

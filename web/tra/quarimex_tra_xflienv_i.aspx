@@ -1,0 +1,8 @@
+<%@ Page Language="C#" Inherits="t__quarimex_tra_xflienv_i" %>
+<!DOCTYPE html>
+<html>
+<head><meta http-equiv="refresh" content="5" /><title>Procesando</title></head>
+<body>
+  <div id="body"><%# LX_body %></div>
+</body>
+</html>

@@ -12,7 +12,7 @@ dotnet build quarimex.csproj -nologo -v q
 dotnet build stubs/sqlserver/sqlserver.csproj -nologo -v q -o run/sqlserver
 
 pg_ctlcluster "$(ls /etc/postgresql | sort -V | tail -1)" main start 2>/dev/null || true
-until pg_isready -q; do sleep 1; done
+for i in $(seq 30); do pg_isready -q && break; sleep 1; done
 as_postgres psql -tAc "SELECT 1 FROM pg_roles WHERE rolname = '$(id -un)'" | grep -q 1 || as_postgres createuser -s "$(id -un)"
 [ "${1:-}" = "--fresh" ] && dropdb --force --if-exists quarimex
 if ! psql -d postgres -tAc "SELECT 1 FROM pg_database WHERE datname = 'quarimex'" | grep -q 1; then
@@ -31,7 +31,8 @@ echo $! > run/fastcgi.pid
 nginx -p "$PWD/" -c host/nginx.conf
 
 for i in $(seq 60); do
-  curl -fs -o /dev/null http://127.0.0.1:8080/quarimex_k_inisal.aspx && break
+  (exec 3<>/dev/tcp/127.0.0.1/8080 && printf 'GET /quarimex_k_inisal.aspx HTTP/1.0\r\n\r\n' >&3 && grep -q "200 OK" <&3) \
+    2>/dev/null && break
   sleep 2
 done
 echo "http://127.0.0.1:8080/quarimex_k_inisal.aspx"

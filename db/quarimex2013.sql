@@ -135,6 +135,10 @@ BEGIN
 END $q$;
 
 -- Registros -------------------------------------------------------------------------------------
+-- El id del registro es entero; vacio cuenta como 0, otro texto es un error de conversion.
+CREATE FUNCTION qx_id(p_id text) RETURNS int LANGUAGE sql IMMUTABLE AS
+$q$ SELECT coalesce(nullif(trim(p_id), ''), '0')::int $q$;
+
 CREATE FUNCTION qx_inserta(p_na text, p_valores text) RETURNS text LANGUAGE plpgsql AS $q$
 DECLARE v_archi text := split_part(p_na, '|', 2);
 BEGIN
@@ -167,17 +171,17 @@ CREATE FUNCTION "dt_t$_t$u"(p_id text, p_nusr text, p_nmod text, p_ntra text, p_
   p_xreg text, p_clave text DEFAULT '') RETURNS TABLE(c_mens text) LANGUAGE plpgsql AS $q$
 BEGIN
   UPDATE registro SET valores = qx_valores(p_xreg), diag = NULL
-  WHERE archi = split_part(p_na, '|', 2) AND id::text = p_id;
+  WHERE archi = split_part(p_na, '|', 2) AND id = qx_id(p_id);
   IF FOUND THEN RETURN QUERY SELECT 'Registro Modificado: ' || p_id;
-  ELSE RETURN QUERY SELECT 'El Registro ' || p_id || ' no existe'; END IF;
+  ELSE RETURN QUERY SELECT 'El Registro ' || qx_id(p_id) || ' no existe'; END IF;
 END $q$;
 
 CREATE FUNCTION "dt_t$_t$e"(p_id text, p_nusr text, p_nmod text, p_ntra text, p_ntop text, p_na text,
   p_clave text DEFAULT '') RETURNS TABLE(c_mens text) LANGUAGE plpgsql AS $q$
 BEGIN
-  DELETE FROM registro WHERE archi = split_part(p_na, '|', 2) AND id::text = p_id;
+  DELETE FROM registro WHERE archi = split_part(p_na, '|', 2) AND id = qx_id(p_id);
   IF FOUND THEN RETURN QUERY SELECT 'Registro Eliminado: ' || p_id;
-  ELSE RETURN QUERY SELECT 'El Registro ' || p_id || ' no existe'; END IF;
+  ELSE RETURN QUERY SELECT 'El Registro ' || qx_id(p_id) || ' no existe'; END IF;
 END $q$;
 
 CREATE FUNCTION "dt_t$_t$prep"(p_nmod text, p_ntra text, p_na text, p_nusr text, p_clave text DEFAULT '')

@@ -153,7 +153,7 @@ $q$ SELECT qx_inserta(p_na, qx_valores(p_xreg)) $q$;
 
 CREATE FUNCTION "dt_t$_t$ii"(p_nusr text, p_nmod text, p_ntra text, p_ntop text, p_na text, p_xreg text,
   p_clave text DEFAULT '') RETURNS TABLE(c_mens text) LANGUAGE sql AS
-$q$ SELECT qx_inserta(p_na, '') $q$;
+$q$ SELECT qx_inserta(p_na, qx_valores(p_xreg)) $q$;
 
 CREATE FUNCTION "dt_t$_t$agrega"(p_nmod text, p_ntra text, p_na text, p_nusr text, p_clave text DEFAULT '')
 RETURNS TABLE(c_mens text) LANGUAGE plpgsql AS $q$
@@ -231,6 +231,7 @@ CREATE FUNCTION "dt_t$_t$lact"(p_nusr text, p_nmod text, p_ntra text, p_ntop tex
   p_segi text, p_clave text DEFAULT '') RETURNS TABLE(c_mens text) LANGUAGE plpgsql AS $q$
 DECLARE v_nope text := split_part(p_na, '|', 1); v_archi text := split_part(p_na, '|', 2); n int;
 BEGIN
+  PERFORM "dt_t$_t$val"(p_nmod, p_ntra, p_na);
   DELETE FROM dato WHERE nope = v_nope;
   INSERT INTO dato (nope, id, valores) SELECT v_nope, id, valores FROM registro WHERE archi = v_archi AND diag = 'OK';
   GET DIAGNOSTICS n = ROW_COUNT;
@@ -377,5 +378,9 @@ INSERT INTO texto VALUES
  ('t$$', '<h2>quarimex &middot; Transacciones</h2>'),
  ('c$$', 'Reconocedor');
 INSERT INTO reconocedor VALUES ('c$$', 'Consulta de Captura', '1', '11');
--- Datos de destino del punto de venta: su archivo de trabajo los copia al abrirse.
-INSERT INTO dato VALUES ('12', 1, 'Lapiz,2,10.50'), ('12', 2, 'Cuaderno,1,35.00'), ('12', 3, 'Goma,4,5.25');
+-- Datos de destino: el archivo de trabajo de envio, captura, punto de venta y el archivo 1 de la
+-- comparacion los copian al abrirse.
+INSERT INTO dato VALUES ('10', 1, 'Factura,100,1200.00'), ('10', 2, 'Factura,101,845.50'),
+ ('11', 1, 'Cliente,Juarez,Norte'), ('11', 2, 'Cliente,Lopez,Centro'),
+ ('12', 1, 'Lapiz,2,10.50'), ('12', 2, 'Cuaderno,1,35.00'), ('12', 3, 'Goma,4,5.25'),
+ ('13', 1, 'Clavo,50,0.80'), ('13', 2, 'Tornillo,30,1.20');

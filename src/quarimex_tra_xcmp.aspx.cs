@@ -9,6 +9,7 @@ public partial class _quarimex_tra_xcmp : System.Web.UI.Page
     System.Data.SqlClient.SqlConnection G_ConectaBD = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationManager.AppSettings["G_DatosBD"]);
 
     string G_String;
+    string G_Clave = "'CLAVE_PLACEHOLDER'";
 
     string LX_nusr;
     string LX_nmod;
@@ -28,9 +29,11 @@ public partial class _quarimex_tra_xcmp : System.Web.UI.Page
         LX_nope1 = String.Format("{0}", Session["SG_nope"]);
         LX_nope2 = String.Format("{0}", Request.QueryString["e_nope"]);
 
-        // Archivo 1 de la operacion de la sesion, archivo 2 de la operacion que llega en e_nope.
+        // Archivo 1 de la operacion de la sesion, con sus datos copiados; archivo 2 de la operacion que
+        // llega en e_nope, vacio para que el usuario lo capture.
         A0_Exec("EXEC quarimex$2013..dt_t$$_$linmovcre 1,@p0,@p1,@p2,@p3,@p4", LX_nusr, LX_nmod, LX_ntra, LX_ntop, LX_nope1);
         LX_archi1 = G_String;
+        A0_Exec("EXEC quarimex$2013..dt_t$_t$cpycns @p0,@p1,@p2,@p3,@p4," + G_Clave, LX_nmod, LX_ntra, LX_nope1, LX_nusr, LX_archi1);
         A0_Exec("EXEC quarimex$2013..dt_t$$_$linmovcre 1,@p0,@p1,@p2,@p3,@p4", LX_nusr, LX_nmod, LX_ntra, LX_ntop, LX_nope2);
         LX_archi2 = G_String;
 

@@ -12,6 +12,9 @@ public class TrabajosTests
     static async Task<string> Dato(string nope, int id) =>
         await Bd.Valor("SELECT valores FROM dato WHERE nope = $1 AND id = $2", nope, id);
 
+    static async Task<List<string>> Valores(string archi) =>
+        await Bd.Filas("SELECT valores FROM registro WHERE archi = $1 ORDER BY id", archi);
+
     static async Task<string> Seguimientos(Usuario u, string nope) =>
         await Bd.Valor("SELECT count(*) FROM seguimiento WHERE nusr = $1 AND nope = $2", u.Nusr, nope);
 
@@ -29,6 +32,12 @@ public class TrabajosTests
         await u.Abre(modo);
         Assert.Equal(pagina, u.Donde);
         Assert.Equal(archivos.ToString(), await Bd.Valor("SELECT count(*) FROM archivo WHERE nusr = $1 AND nope = $2", u.Nusr, nope));
+        if (modo != 3)
+        {
+            var copiados = await Valores(await Bd.Archivo(u, nope));
+            Assert.Equal(await Bd.Filas("SELECT valores FROM dato WHERE nope = $1 ORDER BY id", nope), copiados);
+            if (modo < 3) Assert.NotEmpty(copiados);
+        }
         var liga = Regex.Match(u.Pagina, "id=\"continuar\" href=\"([^\"]+)\"").Groups[1].Value;
         if (liga.Length > 0)
         {
@@ -104,10 +113,13 @@ public class TrabajosTests
     public async Task Cmp_modifica_el_archivo_1()
     {
         var (u, archi2) = await Cmp();
+        var archi1 = await Bd.Valor("SELECT archi FROM archivo WHERE nusr = $1 AND archi <> $2", u.Nusr, archi2);
+        Assert.Equal(await Bd.Filas("SELECT valores FROM dato WHERE nope = '13' ORDER BY id"), await Valores(archi1));
         await u.Accion("cmpfrm2", "Insertar", "", "a,b,c");
         await u.Accion("cmpfrm", "Modificar", "1", "q,w,e");
         Assert.Equal("quarimex_tra_cmpfrm.aspx", u.Donde);
-        Assert.Equal("El Registro 1 no existe", u.Mensaje);
+        Assert.Equal("Registro Modificado: 1", u.Mensaje);
+        Assert.Equal("q,w,e|", await Registro(archi1, 1));
         Assert.Equal("a,b,c|", await Registro(archi2, 1));
     }
 
@@ -141,9 +153,11 @@ public class TrabajosTests
     {
         var u = await Usuario.Entra();
         await u.Abre(5);
-        await u.Accion("txflifrm", "Insertar", "", "a,b,c");
-        Assert.StartsWith("Registro Agregado, el archivo tiene", u.Mensaje);
-        Assert.Equal("1", await Bd.Valor("SELECT count(*) FROM registro WHERE archi = $1 AND valores = ''", await Bd.Archivo(u, "15")));
+        await u.Accion("txflifrm", "Insertar", "", "linea uno,a,b");
+        await u.Accion("txflifrm", "Insertar", "", " dos , c ,d,");
+        var valores = await Valores(await Bd.Archivo(u, "15"));
+        Assert.Equal("Registro Agregado, el archivo tiene " + valores.Count + " registros", u.Mensaje);
+        Assert.Equal(new[] { "linea uno,a,b", " dos , c ,d" }, valores.TakeLast(2));
     }
 
     [Fact]
@@ -151,10 +165,12 @@ public class TrabajosTests
     {
         var u = await Usuario.Entra();
         await u.Abre(5);
-        await u.Accion("txflifrm", "Insertar");
+        await u.Accion("txflifrm", "Insertar", "", " dos , c ,d,");
         await u.Accion("txflifrm", "Preparar");
         Assert.StartsWith("Preparacion Completada:", u.Mensaje);
-        Assert.Equal("P", await Bd.Valor("SELECT estado FROM archivo WHERE archi = $1", await Bd.Archivo(u, "15")));
+        var archi = await Bd.Archivo(u, "15");
+        Assert.Equal("P", await Bd.Valor("SELECT estado FROM archivo WHERE archi = $1", archi));
+        Assert.Equal("dos,c,d", (await Valores(archi)).Last());
     }
 
     [Fact]
@@ -162,8 +178,12 @@ public class TrabajosTests
     {
         var u = await Usuario.Entra();
         await u.Abre(5);
+        var copiados = (await Valores(await Bd.Archivo(u, "15"))).Count;
+        await u.Accion("txflifrm", "Insertar", "", u.Nusr + ",b,c");
+        await u.Accion("txflifrm", "Insertar", "", u.Nusr + ",,c");
         await u.Accion("txflifrm", "Aplicar");
-        Assert.Equal("Proceso Terminado: 0 registros aplicados", u.Mensaje);
+        Assert.Equal("Proceso Terminado: " + (copiados + 1) + " registros aplicados", u.Mensaje);
+        Assert.Equal(new[] { u.Nusr + ",b,c" }, await Bd.Filas("SELECT valores FROM dato WHERE nope = '15' AND valores LIKE $1", u.Nusr + ",%"));
         Assert.Equal("1", await Seguimientos(u, "15"));
         Assert.Equal("9", await Bd.Valor("SELECT estado FROM proceso WHERE nusr = $1", u.Nusr));
     }

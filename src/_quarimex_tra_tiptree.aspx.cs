@@ -76,9 +76,10 @@ public partial class _quarimex_tra_tiptree : System.Web.UI.Page
         string e_val = "";        
         SqlCommand comando = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < e_valores.Length; i++) { comando.Parameters.AddWithValue("@p" + i, e_valores[i]); }
-        G_ConectaBD.Open();    SqlDataReader registro = comando.ExecuteReader();        
+        G_ConectaBD.Open();
         try
         {
+            SqlDataReader registro = comando.ExecuteReader();
             while (registro.Read())
             {
                 G_Columnas = string.Format("{0}ç{1}ç{2}ç{3}", registro[0], registro[1], registro[2], registro[3]);
@@ -158,11 +159,13 @@ public partial class _quarimex_tra_tiptree : System.Web.UI.Page
             {
                 case "1":
                     G_ind++;
+                    if (G_ind == L_nodoraiz.Length) { Array.Resize(ref L_nodoraiz, G_ind * 2); }
                     L_nodoraiz[G_ind] = new TreeNode(G_Ren[2], e_val, "");
                     tre_menu.Nodes.Add(L_nodoraiz[G_ind]);
                     break;
                 case "2":
                     G_ind2++;
+                    if (G_ind2 == L_nodoniv2.Length) { Array.Resize(ref L_nodoniv2, G_ind2 * 2); }
                     L_nodoniv2[G_ind2] = new TreeNode(G_Ren[2], e_val, "");
                     L_nodoraiz[G_ind].ChildNodes.Add(L_nodoniv2[G_ind2]);                    
                     break;
@@ -259,9 +262,10 @@ public partial class _quarimex_tra_tiptree : System.Web.UI.Page
     {
         SqlCommand comando = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < e_valores.Length; i++) { comando.Parameters.AddWithValue("@p" + i, e_valores[i]); }
-        G_ConectaBD.Open(); SqlDataReader registro = comando.ExecuteReader();
+        G_ConectaBD.Open();
         try
         {
+            SqlDataReader registro = comando.ExecuteReader();
             while (registro.Read())
             {
                 G_Columnas = string.Format("{0}ç", registro[0]);
@@ -275,9 +279,10 @@ public partial class _quarimex_tra_tiptree : System.Web.UI.Page
     protected void Y0_Seg(string instruccionSQL)
     {
         SqlCommand comando = new SqlCommand(instruccionSQL, G_ConectaBD);
-        G_ConectaBD.Open(); SqlDataReader registro = comando.ExecuteReader();
+        G_ConectaBD.Open();
         try
         {
+            SqlDataReader registro = comando.ExecuteReader();
             while (registro.Read())
             {
                 G_Columnas = string.Format("{0}ç{1}", registro[0], registro[1]);

@@ -56,8 +56,7 @@ public partial class _quarimex_tra_txfliprep : System.Web.UI.Page
         SqlCommand comando = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < e_valores.Length; i++) { comando.Parameters.AddWithValue("@p" + i, e_valores[i]); }
         G_ConectaBD.Open();
-        SqlDataReader registro = comando.ExecuteReader();
-        try { while (registro.Read()) { G_String = string.Format("{0}", registro[0]); } }
+        try { SqlDataReader registro = comando.ExecuteReader(); while (registro.Read()) { G_String = string.Format("{0}", registro[0]); } }
         finally { G_ConectaBD.Close(); }
     }
 
@@ -65,9 +64,9 @@ public partial class _quarimex_tra_txfliprep : System.Web.UI.Page
     {
         SqlCommand comando = new SqlCommand(instruccionSQL, G_ConectaBD);
         G_ConectaBD.Open();
-        SqlDataReader registro = comando.ExecuteReader();
         try
         {
+            SqlDataReader registro = comando.ExecuteReader();
             while (registro.Read()) 
             { 
                 G_Columnas = string.Format("{0}ç{1}ç{2}", registro[0], registro[1], registro[2]);

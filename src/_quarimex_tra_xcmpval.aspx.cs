@@ -47,15 +47,15 @@ public partial class _quarimex_tra_xcmpval : System.Web.UI.Page
         A0_Exec("quarimex$2013..dt_t$_t$val " + LX_nmod + "," + LX_ntra + ",'" + LX_nope1.Replace("'", "''") + "|" + LX_archi1.Replace("'", "''") + "'," + G_Clave);
         Session["SG_mens"] = G_String;
         A0_Exec("quarimex$2013..dt_t$_t$val " + LX_nmod + "," + LX_ntra + ",'" + LX_nope2.Replace("'", "''") + "|" + LX_archi2.Replace("'", "''") + "'," + G_Clave);
-        Session["SG_mens"] = G_String;
+        Session["SG_mens"] = Session["SG_mens"] + " / " + G_String;
     }
     protected void A0_Exec(String instruccionSQL)//-------------------------------------------------------------------Subrutina
     {
         SqlCommand cmd = new SqlCommand(instruccionSQL, G_ConectaBD);
         G_ConectaBD.Open();
-        SqlDataReader rdr = cmd.ExecuteReader();
         try
         {
+            SqlDataReader rdr = cmd.ExecuteReader();
             while (rdr.Read())
             {
                 G_String = string.Format("{0}", rdr[0]);

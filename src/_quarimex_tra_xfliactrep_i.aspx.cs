@@ -65,8 +65,7 @@ public partial class _quarimex_tra_xfliactrep_i : System.Web.UI.Page
         SqlCommand comando = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < e_valores.Length; i++) { comando.Parameters.AddWithValue("@p" + i, e_valores[i]); }
         G_ConectaBD.Open();
-        SqlDataReader registro = comando.ExecuteReader();
-        try { while (registro.Read()) { G_String = string.Format("{0}", registro[0]); } }
+        try { SqlDataReader registro = comando.ExecuteReader(); G_String = ""; while (registro.Read()) { G_String = string.Format("{0}", registro[0]); } }
         finally { G_ConectaBD.Close(); }
     }
 

@@ -81,9 +81,9 @@ public partial class _quarimex_tra_xlssegi : System.Web.UI.Page
     {
         SqlCommand cmd = new SqlCommand(instruccionSQL, G_ConectaBD);
         G_ConectaBD.Open();
-        SqlDataReader rdr = cmd.ExecuteReader();
         try
         {
+            SqlDataReader rdr = cmd.ExecuteReader();
             while (rdr.Read())
             {
                 G_Columnas = string.Format("{0}ç", rdr[0]);
@@ -94,6 +94,7 @@ public partial class _quarimex_tra_xlssegi : System.Web.UI.Page
         catch (SqlException se)
         {
             G_err = string.Format("{0}", se);
+            throw;
         }
         finally
         {
@@ -152,9 +153,9 @@ public partial class _quarimex_tra_xlssegi : System.Web.UI.Page
         lstseg.Items.Clear();
         SqlCommand cmd = new SqlCommand(instruccionSQL, G_ConectaBD);
         G_ConectaBD.Open();
-        SqlDataReader rdr = cmd.ExecuteReader();
         try
         {
+            SqlDataReader rdr = cmd.ExecuteReader();
             while (rdr.Read())
             {
                 ListItem item = new ListItem();

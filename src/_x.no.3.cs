@@ -96,10 +96,10 @@ public partial class t__quarimex_tra_txfliact : System.Web.UI.Page
         G_ConectaBD.Open();
 
         SqlDataReader rs;
-        rs = procALMACEN.ExecuteReader();
 
         try
         {
+            rs = procALMACEN.ExecuteReader();
             while (rs.Read())
             {
                 G_String = string.Format("{0}", rs[0]);
@@ -117,10 +117,10 @@ public partial class t__quarimex_tra_txfliact : System.Web.UI.Page
         G_ConectaBD.Open();
 
         SqlDataReader rs;
-        rs = procALMACEN.ExecuteReader();
 
         try
         {
+            rs = procALMACEN.ExecuteReader();
             while (rs.Read())
             {
                 G_Columnas = string.Format("{0}ç{1}ç{2}", rs[0], rs[1], rs[2]);

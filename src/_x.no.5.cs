@@ -87,10 +87,10 @@ public partial class t__quarimex_tra_xmodi : System.Web.UI.Page
         G_ConectaBD.Open();
 
         SqlDataReader rs;
-        rs = procALMACEN.ExecuteReader();
 
         try
         {
+            rs = procALMACEN.ExecuteReader();
             while (rs.Read())
             {
                 G_String = string.Format("{0}", rs[0]);
@@ -108,10 +108,10 @@ public partial class t__quarimex_tra_xmodi : System.Web.UI.Page
         G_ConectaBD.Open();
 
         SqlDataReader rs;
-        rs = procALMACEN.ExecuteReader();
 
         try
         {
+            rs = procALMACEN.ExecuteReader();
             while (rs.Read())
             {
                 G_Columnas = string.Format("{0}ç{1}ç{2}", rs[0], rs[1], rs[2]);

@@ -85,10 +85,10 @@ public partial class t__quarimex_tra_xcmpmod2 : System.Web.UI.Page
         G_ConectaBD.Open();
 
         SqlDataReader rs;
-        rs = procALMACEN.ExecuteReader();
 
         try
         {
+            rs = procALMACEN.ExecuteReader();
             while (rs.Read())
             {
                 G_String = string.Format("{0}", rs[0]);

@@ -44,10 +44,10 @@ public partial class t__quarimex_tra_hmen : System.Web.UI.Page
         G_ConectaBD.Open();
                 
         SqlDataReader rs;
-        rs = procALMACEN.ExecuteReader();
 
         try
         {
+            rs = procALMACEN.ExecuteReader();
             while (rs.Read())
             {
                 G_Columnas = string.Format("{0}", rs[0]);

@@ -88,10 +88,11 @@ public partial class t__quarimex_tra_xflienv_i : System.Web.UI.Page
         G_ConectaBD.Open();
 
         SqlDataReader rs;
-        rs = procALMACEN.ExecuteReader();
 
         try
         {
+            rs = procALMACEN.ExecuteReader();
+            G_String = "";
             while (rs.Read())
             {
                 G_String = string.Format("{0}", rs[0]);

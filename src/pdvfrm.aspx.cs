@@ -158,7 +158,7 @@ public partial class _quarimex_tra_pdvfrm : System.Web.UI.Page
             X0_LinHtml("<tr><td align='middle' " + LX_rsty + ">" + L_codigo + "</td></tr> \n", photit);
 
         }
-        X0_LinHtml("</<table> \n", photit);
+        X0_LinHtml("</table> \n", photit);
 
     } //W1_generaTit - Genera el titulo del formulario desde los datos de la base de datos
 
@@ -250,7 +250,7 @@ public partial class _quarimex_tra_pdvfrm : System.Web.UI.Page
             X0_LinHtml("<tr><td>" + L_codigo + "</td><td>" + LX_rsty + "</td></tr> \n", phosum);
 
           }
-        X0_LinHtml("</<table> \n", phosum);
+        X0_LinHtml("</table> \n", phosum);
 
     } //W3_generaSum - Genera el resumen del formulario desde los datos de la base de datos
 
@@ -276,7 +276,7 @@ public partial class _quarimex_tra_pdvfrm : System.Web.UI.Page
             X0_LinHtml("<tr><td>" + LX_rsty + "</td></tr> \n", pholet);
 
           }
-        X0_LinHtml("</<table> \n", pholet);
+        X0_LinHtml("</table> \n", pholet);
 
 
     } //W4_generaLet - Genera el pie de letras del formulario desde los datos de la base de datos
@@ -302,7 +302,7 @@ public partial class _quarimex_tra_pdvfrm : System.Web.UI.Page
             X0_LinHtml("<tr><td align='middle' " + LX_rsty + ">" + L_codigo + "</td></tr> \n", phopie);
 
           }
-        X0_LinHtml("</<table> \n", phopie);
+        X0_LinHtml("</table> \n", phopie);
 
     } //W5_generaPie - Genera el pie de pagina del formulario desde los datos de la base de datos
 
@@ -328,9 +328,9 @@ public partial class _quarimex_tra_pdvfrm : System.Web.UI.Page
         {
             cmd.Parameters.AddWithValue("@p" + i, valores[i]);
         }
-        SqlDataReader reader = cmd.ExecuteReader();
         try
         {
+            SqlDataReader reader = cmd.ExecuteReader();
             try
             {
                 while (reader.Read())
@@ -344,6 +344,7 @@ public partial class _quarimex_tra_pdvfrm : System.Web.UI.Page
             catch (SqlException e1)
             {
                 G_err = String.Format("{0}", e1);
+                throw;
             }
 
         }

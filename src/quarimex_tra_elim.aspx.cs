@@ -61,9 +61,9 @@ public partial class _quarimex_tra_xelim : System.Web.UI.Page
         {
             cmd.Parameters.AddWithValue("@p" + i, valores[i]);
         }
-        SqlDataReader reader = cmd.ExecuteReader();
         try
         {
+          SqlDataReader reader = cmd.ExecuteReader();
           while (reader.Read())
           {
 
@@ -89,9 +89,9 @@ public partial class _quarimex_tra_xelim : System.Web.UI.Page
 
         G_ConectaBD.Open(); //Abrir BD
         SqlCommand cmd = new SqlCommand(instruccionSQL, G_ConectaBD);
-        SqlDataReader reader = cmd.ExecuteReader();
         try
         {
+          SqlDataReader reader = cmd.ExecuteReader();
           while (reader.Read())
           {
 

@@ -113,10 +113,10 @@ public partial class _quarimex_tra_tlent : System.Web.UI.Page
 
         //Abrir la base de datos e iniciar la query
         G_ConectaBD.Open();
-        System.Data.SqlClient.SqlDataReader A_miLectura = A_miComando.ExecuteReader();
 
         try
         {
+            System.Data.SqlClient.SqlDataReader A_miLectura = A_miComando.ExecuteReader();
             //Proceso que hace mientras lee
             while (A_miLectura.Read())
             {
@@ -144,10 +144,10 @@ public partial class _quarimex_tra_tlent : System.Web.UI.Page
 
         //Abrir la base de datos e iniciar la query
         G_ConectaBD.Open();
-        System.Data.SqlClient.SqlDataReader A_miLectura = A_miComando.ExecuteReader();
 
         try
         {
+            System.Data.SqlClient.SqlDataReader A_miLectura = A_miComando.ExecuteReader();
             //Proceso que hace mientras lee
             while (A_miLectura.Read())
             {

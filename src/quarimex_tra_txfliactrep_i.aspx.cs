@@ -85,9 +85,10 @@ public partial class _quarimex_tra_txfliactrep_i : System.Web.UI.Page
         {
             cmd.Parameters.AddWithValue("@p" + i, valores[i]);
         }
-        SqlDataReader reader = cmd.ExecuteReader();
         try
         {
+          SqlDataReader reader = cmd.ExecuteReader();
+          G_String = "";
           while (reader.Read())
           {
 

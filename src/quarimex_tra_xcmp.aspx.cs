@@ -49,12 +49,12 @@ public partial class _quarimex_tra_xcmp : System.Web.UI.Page
     protected void A0_Exec(string instruccionSQL, params object[] L_param)
     {
         System.Data.SqlClient.SqlCommand bdatos = new System.Data.SqlClient.SqlCommand(instruccionSQL, G_ConectaBD);
-        for (int i = 0; i < L_param.Length; i++) { bdatos.Parameters.AddWithValue("@p" + i, L_param[i]); }
+        for (int i = 0; i < L_param.Length; i++) { bdatos.Parameters.AddWithValue("@p" + i, L_param[i] ?? ""); }
 
         G_ConectaBD.Open();
-        System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
         try
         {
+            System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
             while (L_data.Read())
             {
                 G_String = String.Format("{0}", L_data[0]);

@@ -88,13 +88,13 @@ public partial class _quarimex_tra_xent : System.Web.UI.Page
         System.Data.SqlClient.SqlCommand bdatos = new System.Data.SqlClient.SqlCommand(instruccionSQL, G_ConectaBD);
         // Parameter names follow the position of each argument: the first is @p0, the second @p1,
         // and so on, matching the placeholders in the command text.
-        for (int i = 0; i < L_param.Length; i++) { bdatos.Parameters.AddWithValue("@p" + i, L_param[i]); }
+        for (int i = 0; i < L_param.Length; i++) { bdatos.Parameters.AddWithValue("@p" + i, L_param[i] ?? ""); }
 	
 	    G_ConectaBD.Open();
-	    System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
         
 		try
         {
+            System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
             while (L_data.Read())
             {
                 G_String = String.Format("{0}", L_data[0]);
@@ -112,13 +112,13 @@ public partial class _quarimex_tra_xent : System.Web.UI.Page
     protected void A1_Exec2(string instruccionSQL, params object[] L_param)
     {
         System.Data.SqlClient.SqlCommand bdatos = new System.Data.SqlClient.SqlCommand(instruccionSQL, G_ConectaBD);
-        for (int i = 0; i < L_param.Length; i++) { bdatos.Parameters.AddWithValue("@p" + i, L_param[i]); }
+        for (int i = 0; i < L_param.Length; i++) { bdatos.Parameters.AddWithValue("@p" + i, L_param[i] ?? ""); }
 	
 	    G_ConectaBD.Open();
-	    System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
         
 		try
         {
+            System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
             while (L_data.Read())
             {
                 // The columns are joined with 'ç' and split again, so a 'ç' inside a value would

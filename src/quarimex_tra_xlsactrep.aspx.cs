@@ -181,10 +181,11 @@ this.DataBind();
         System.Data.SqlClient.SqlCommand bdatos = new System.Data.SqlClient.SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < L_param.Length; i++) { bdatos.Parameters.AddWithValue("@p" + i, L_param[i]); }
 	G_ConectaBD.Open();
-	System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
         
 		try
         {
+            System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
+            G_String = "";
             while (L_data.Read())
             {
                 // The trailing 'ç' makes the split always give at least one element, even when the
@@ -198,6 +199,7 @@ this.DataBind();
 		catch (System.Data.SqlClient.SqlException ex)
 		{
       		G_err = String.Format("{0}", ex);
+      		throw;
         
 		}
 		finally
@@ -273,10 +275,10 @@ protected void lnkregr_Click(object sender, EventArgs e){Response.Redirect("quar
         for (int i = 0; i < L_param.Length; i++) { bdatos.Parameters.AddWithValue("@p" + i, L_param[i]); }
 
         G_ConectaBD.Open();
-        System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
 
         try
         {
+            System.Data.SqlClient.SqlDataReader L_data = bdatos.ExecuteReader();
 
  while (L_data.Read())
             {

@@ -89,12 +89,12 @@ public class t__quarimex_tra_lent : System.Web.UI.Page
         SqlCommand myCommand = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < valores.Length; i++)
         {  myCommand.Parameters.AddWithValue("@p"+i, valores[i] ?? "");   }
-        // The shared connection is closed in finally even if reading fails, so the next call can
-        // open it again; an exception from Open or ExecuteReader skips that finally.
+        // The shared connection is closed in finally even if the procedure or the reading fails, so
+        // the next call can open it again; only an exception from Open skips that finally.
         G_ConectaBD.Open();
-        SqlDataReader dr = myCommand.ExecuteReader();
         try
         {
+            SqlDataReader dr = myCommand.ExecuteReader();
             while (dr.Read())
             {  G_String =string.Format("{0}",dr[0]);   }
         }
@@ -112,10 +112,10 @@ public class t__quarimex_tra_lent : System.Web.UI.Page
         for (int i = 0; i < valores.Length; i++)
         {  myCommand.Parameters.AddWithValue("@p"+i, valores[i] ?? "");   }
         G_ConectaBD.Open();
-        SqlDataReader dr = myCommand.ExecuteReader();
         
         try
         {
+            SqlDataReader dr = myCommand.ExecuteReader();
             while (dr.Read())
             {
                 G_Columnas= string.Format("{0}ç{1}ç{2}",dr[0],dr[1],dr[2]); 

@@ -60,11 +60,11 @@ public partial class t__quarimex_tra_lent_ent : System.Web.UI.Page
     protected void A0_Exec(String instruccionSQL, params string[] LX_param)
     {
         SqlCommand G_ComandoSQL = new SqlCommand(instruccionSQL, G_ConectaBD);
-        for (int i = 0; i < LX_param.Length; i++) { G_ComandoSQL.Parameters.AddWithValue("@p" + i, LX_param[i]); }
+        for (int i = 0; i < LX_param.Length; i++) { G_ComandoSQL.Parameters.AddWithValue("@p" + i, LX_param[i] ?? ""); }
         G_ConectaBD.Open();
-        SqlDataReader G_Registros = G_ComandoSQL.ExecuteReader();
         try
         {
+            SqlDataReader G_Registros = G_ComandoSQL.ExecuteReader();
             while (G_Registros.Read())
             {
                 G_String = string.Format("{0}", G_Registros[0]);
@@ -79,11 +79,11 @@ public partial class t__quarimex_tra_lent_ent : System.Web.UI.Page
     protected void A1_Exec2(String instruccionSQL, params string[] LX_param)
     {
         SqlCommand G_ComandoSQL = new SqlCommand(instruccionSQL, G_ConectaBD);
-        for (int i = 0; i < LX_param.Length; i++) { G_ComandoSQL.Parameters.AddWithValue("@p" + i, LX_param[i]); }
+        for (int i = 0; i < LX_param.Length; i++) { G_ComandoSQL.Parameters.AddWithValue("@p" + i, LX_param[i] ?? ""); }
         G_ConectaBD.Open();
-        SqlDataReader G_Registros = G_ComandoSQL.ExecuteReader();
         try
         {
+            SqlDataReader G_Registros = G_ComandoSQL.ExecuteReader();
             while (G_Registros.Read())
             {
                 G_Columnas = string.Format("{0}ç{1}ç{2}", G_Registros[0], G_Registros[1], G_Registros[2]); G_Col = G_Columnas.Split('ç');

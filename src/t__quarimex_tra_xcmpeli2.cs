@@ -52,9 +52,9 @@ public partial class t__quarimex_tra_xcmpeli2 : System.Web.UI.Page
         SqlCommand G_ComandoSQL = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < LX_param.Length; i++) { G_ComandoSQL.Parameters.AddWithValue("@p" + i, LX_param[i]); }
         G_ConectaBD.Open();
-        SqlDataReader G_Registros = G_ComandoSQL.ExecuteReader();
         try
         {
+            SqlDataReader G_Registros = G_ComandoSQL.ExecuteReader();
             while (G_Registros.Read())
             {
                 G_String = string.Format("{0}", G_Registros[0]);

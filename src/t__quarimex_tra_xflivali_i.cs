@@ -59,17 +59,18 @@ public class t__quarimex_tra_xflivali_i : System.Web.UI.Page
 
     }
     /// <summary>
-    /// Last row's first column goes to G_String; with no row it keeps the previous result, so
-    /// LX_sta9 could repeat the body value.
+    /// Last row's first column goes to G_String; with no row it is empty, so LX_sta9 never
+    /// repeats the body value.
     /// </summary>
     protected void A0_Exec(string instruccionSQL, params object[] valores){
         SqlCommand myCommand = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < valores.Length; i++)
         {  myCommand.Parameters.AddWithValue("@p"+i, valores[i] ?? "");   }
         G_ConectaBD.Open();
-        SqlDataReader dr = myCommand.ExecuteReader();
         try
         {
+            SqlDataReader dr = myCommand.ExecuteReader();
+            G_String = "";
             while (dr.Read())
             {  G_String =string.Format("{0}",dr[0]);   }
         }

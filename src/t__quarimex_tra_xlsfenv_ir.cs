@@ -97,9 +97,9 @@ public partial class t__quarimex_tra_xlsfenv_ir : System.Web.UI.Page
         SqlCommand G_ComandoSQL = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < LX_param.Length; i++) { G_ComandoSQL.Parameters.AddWithValue("@p" + i, LX_param[i]); }
         G_ConectaBD.Open();
-        SqlDataReader G_Registros = G_ComandoSQL.ExecuteReader();
         try
         {
+            SqlDataReader G_Registros = G_ComandoSQL.ExecuteReader();
             while (G_Registros.Read())
             {
                 G_Columnas = string.Format("{0}ç", G_Registros[0]); G_Col = G_Columnas.Split('ç'); G_String = G_Col[0];
@@ -108,6 +108,7 @@ public partial class t__quarimex_tra_xlsfenv_ir : System.Web.UI.Page
         catch (System.Data.SqlClient.SqlException E)
         {
             G_err = "" + E;
+            throw;
         }
         finally
         {
@@ -174,9 +175,9 @@ public partial class t__quarimex_tra_xlsfenv_ir : System.Web.UI.Page
         SqlCommand X0_ComandoSQL = new SqlCommand(instruccionSQL, G_ConectaBD);
         for (int i = 0; i < LX_param.Length; i++) { X0_ComandoSQL.Parameters.AddWithValue("@p" + i, LX_param[i]); }
         G_ConectaBD.Open();
-        SqlDataReader X0_Registros = X0_ComandoSQL.ExecuteReader();
         try
         {
+            SqlDataReader X0_Registros = X0_ComandoSQL.ExecuteReader();
             while (X0_Registros.Read())
             {
                 ListItem li = new ListItem();

@@ -85,9 +85,9 @@ public class t__quarimex_tra_xxls : System.Web.UI.Page
         for (int i = 0; i < valores.Length; i++)
         {  myCommand.Parameters.AddWithValue("@p"+i, valores[i] ?? "");   }
         G_ConectaBD.Open();
-        SqlDataReader dr = myCommand.ExecuteReader();
         try
         {
+            SqlDataReader dr = myCommand.ExecuteReader();
             while (dr.Read())
             {  G_String =string.Format("{0}",dr[0]);   }
         }
@@ -104,10 +104,10 @@ public class t__quarimex_tra_xxls : System.Web.UI.Page
         for (int i = 0; i < valores.Length; i++)
         {  myCommand.Parameters.AddWithValue("@p"+i, valores[i] ?? "");   }
         G_ConectaBD.Open();
-        SqlDataReader dr = myCommand.ExecuteReader();
         
         try
         {
+            SqlDataReader dr = myCommand.ExecuteReader();
             while (dr.Read())
             {
                 G_Columnas= string.Format("{0}ç{1}ç{2}",dr[0],dr[1],dr[2]); 

@@ -57,9 +57,9 @@ public class t__quarimex_tra_xxlsins : System.Web.UI.Page
         for (int i = 0; i < valores.Length; i++)
         {  myCommand.Parameters.AddWithValue("@p"+i, valores[i] ?? "");   }
         G_ConectaBD.Open();
-        SqlDataReader dr = myCommand.ExecuteReader();
         try
         {
+            SqlDataReader dr = myCommand.ExecuteReader();
             while (dr.Read())
             {  G_String =string.Format("{0}",dr[0]);   }
         }

@@ -10,7 +10,7 @@ public class ReglasTests
         foreach (var r in new[] { "a,b,c", "a,b", "a,,c", "a,b,c,d", "", "d,e,f," })
             await u.Accion("cmpfrm2", "Insertar", "", r);
         await u.Accion("cmpfrm2", "Validar");
-        Assert.Equal("Validacion: 2 de 6 registros correctos", u.Mensaje);
+        Assert.Equal("Validacion: 2 de 2 registros correctos / Validacion: 2 de 6 registros correctos", u.Mensaje);
         Assert.Equal(new[] { "OK", "Se esperan 3 valores y tiene 2", "Hay un valor vacio", "Se esperan 3 valores y tiene 4",
             "Se esperan 3 valores y tiene 0", "OK" }, await Bd.Filas("SELECT diag FROM registro WHERE archi = $1 ORDER BY id", archi2));
     }

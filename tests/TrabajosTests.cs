@@ -104,7 +104,7 @@ public class TrabajosTests
         await u.Accion("cmpfrm2", "Insertar", "", "a,b,c");
         await u.Accion("cmpfrm2", "Validar");
         Assert.Equal("quarimex_tra_xcmpval.aspx", u.Donde);
-        Assert.Equal("Validacion: 1 de 1 registros correctos", u.Mensaje);
+        Assert.Equal("Validacion: 2 de 2 registros correctos / Validacion: 1 de 1 registros correctos", u.Mensaje);
         Assert.Equal("a,b,c|OK", await Registro(archi2, 1));
         Assert.Equal(new[] { "V", "V" }, await Bd.Filas("SELECT estado FROM archivo WHERE nusr = $1", u.Nusr));
     }

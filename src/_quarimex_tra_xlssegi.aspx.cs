@@ -38,8 +38,8 @@ public partial class _quarimex_tra_xlssegi : System.Web.UI.Page
     decimal LX_pag;
     decimal LX_rxp;
     decimal LX_nren;
-    private Sys_FontSize F_FontSize = new Sys_FontSize();
-    private Sys_BorderStyle F_BorderStyle = new Sys_BorderStyle();
+    private FontSize F_FontSize = new FontSize();
+    private BorderStyle F_BorderStyle = new BorderStyle();
     private string LX_registro = "";
     private string LX_vecbot = "";
     //-----------------------------------------------------------------Principal 01

@@ -49,8 +49,8 @@ public partial class _quarimex_tra_xlsactrep : System.Web.UI.Page
     
     string LX_segi;
     
-    Sys_FontSize F_FontSize = new Sys_FontSize();
-    Sys_BorderStyle F_BorderStyle = new Sys_BorderStyle();
+    FontSize F_FontSize = new FontSize();
+    BorderStyle F_BorderStyle = new BorderStyle();
     
     string LX_registro = "";
     string LX_vecbot = "";

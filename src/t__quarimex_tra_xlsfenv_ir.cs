@@ -34,8 +34,8 @@ public partial class t__quarimex_tra_xlsfenv_ir : System.Web.UI.Page
     string L_codigo;
 
     decimal LX_pag; decimal LX_rxp; decimal LX_nren;
-    Sys_FontSize F_FontSize = new Sys_FontSize();
-    Sys_BorderStyle F_BorderStyle = new Sys_BorderStyle();
+    FontSize F_FontSize = new FontSize();
+    BorderStyle F_BorderStyle = new BorderStyle();
     string LX_registro = "";
     string LX_vecbot = "";
 

@@ -1,4 +1,0 @@
-// Estilo de fuente de las listas: las paginas solo lo construyen.
-public class Sys_FontSize
-{
-}

@@ -117,8 +117,7 @@ public partial class _quarimex_tra_xlssegi : System.Web.UI.Page
     protected void lnkacce_Click(object sender, EventArgs e)
     {
         //----------------------------------------------------------------------------Valida Seleccion
-        int verifi = lstseg.SelectedValue.Length;
-        if (verifi.Equals(0))
+        if (lstseg.SelectedValue.Length.Equals(0))
         {
             string L_SG_mens = "alert('Necesitas Seleccionar algun Seguimiento?');";
             Page.ClientScript.RegisterStartupScript(this.GetType(), "MiScript", L_SG_mens, true);
@@ -131,8 +130,7 @@ public partial class _quarimex_tra_xlssegi : System.Web.UI.Page
     protected void lnkelim_Click(object sender, EventArgs e)
     {
         //----------------------------------------------------------------------------Valida Seleccion
-        int verifi = lstseg.SelectedValue.Length;
-        if (verifi.Equals(0))
+        if (lstseg.SelectedValue.Length.Equals(0))
         {
             string L_SG_mens = "alert('Necesitas Seleccionar algun Seguimiento?');";
             Page.ClientScript.RegisterStartupScript(this.GetType(), "MiScript", L_SG_mens, true);

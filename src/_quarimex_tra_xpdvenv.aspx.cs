@@ -36,7 +36,7 @@ public partial class _quarimex_tra_xpdvenv : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        LX_segi = string.Format("{0}", Session["SG_segi"]); int li_segi=LX_segi.Length; if (li_segi.Equals(0)) { LX_segi="N"; }
+        LX_segi = string.Format("{0}", Session["SG_segi"]); if (LX_segi.Length.Equals(0)) { LX_segi="N"; }
         LX_nusr = string.Format("{0}", Session["SG_nusr"]);
         LX_nmod = string.Format("{0}", Session["SG_nmod"]);
         LX_ntra = string.Format("{0}", Session["SG_ntra"]);

@@ -42,22 +42,22 @@ public partial class _quarimex_tra_tlent : System.Web.UI.Page
     {
 
         //XD Lectura de parametros
-        RQ_xurl = string.Format("{0}", (Session["RQ_xurl"]));
-        int r_tt0 = RQ_xurl.Length; if (r_tt0 == 0) { RQ_xurl = "0"; }
+        RQ_xurl = string.Format("{0}", Session["RQ_xurl"]);
+        if (RQ_xurl.Length == 0) { RQ_xurl = "0"; }
 
-        RQ_ao = string.Format("{0}", (Session["RQ_ao"]));
-        int r_tt = RQ_ao.Length; if (r_tt == 0) { RQ_ao = "0"; }
+        RQ_ao = string.Format("{0}", Session["RQ_ao"]);
+        if (RQ_ao.Length == 0) { RQ_ao = "0"; }
 
-        RQ_id = string.Format("{0}", (Session["RQ_id"]));
+        RQ_id = string.Format("{0}", Session["RQ_id"]);
         // An empty or "0" id becomes "1", while the other two session values default to "0".
-        int r_tt1 = RQ_id.Length; if (r_tt1 == 0 || RQ_id.Equals("0")) { RQ_id = "1"; }
+        if (RQ_id.Length == 0 || RQ_id.Equals("0")) { RQ_id = "1"; }
 
         //XD Lectura de variables
-        LX_nusr = string.Format("{0}", (Session["SG_nusr"]));
-        LX_nmod = string.Format("{0}", (Session["SG_nmod"]));
-        LX_ntra = string.Format("{0}", (Session["SG_ntra"]));
-        LX_ntop = string.Format("{0}", (Session["SG_ntop"]));
-        LX_nope = string.Format("{0}", (Session["SG_nope"]));
+        LX_nusr = string.Format("{0}", Session["SG_nusr"]);
+        LX_nmod = string.Format("{0}", Session["SG_nmod"]);
+        LX_ntra = string.Format("{0}", Session["SG_ntra"]);
+        LX_ntop = string.Format("{0}", Session["SG_ntop"]);
+        LX_nope = string.Format("{0}", Session["SG_nope"]);
 
         //XD Generamos un archi
         A0_Exec("quarimex$2013..dt_t$$_$linmovcre 1,@p0,@p1,@p2,@p3,@p4",
@@ -123,7 +123,7 @@ public partial class _quarimex_tra_tlent : System.Web.UI.Page
                 // Only the first column of the last row returned survives. If a procedure returns
                 // no rows, G_String keeps the value from the previous call, or null on the first
                 // call.
-                G_String = string.Format("{0}", (A_miLectura[0]));
+                G_String = string.Format("{0}", A_miLectura[0]);
             }
         }
         finally
@@ -153,7 +153,7 @@ public partial class _quarimex_tra_tlent : System.Web.UI.Page
             {
                 // The result must have at least three columns or the indexer throws. Only the last
                 // row's values are kept.
-                G_Columnas = string.Format("{0}ç{1}ç{2}", (A_miLectura[0]), (A_miLectura[1]), (A_miLectura[2]));
+                G_Columnas = string.Format("{0}ç{1}ç{2}", A_miLectura[0], A_miLectura[1], A_miLectura[2]);
 
                 // Splitting on 'ç' assumes no column value contains that character. If one does,
                 // its parts push the later values into the wrong status fields.

@@ -39,17 +39,14 @@ public partial class _quarimex_tra_xent : System.Web.UI.Page
         // A missing session value formats to an empty string, which is replaced with "0" so the
         // procedure always receives a value.
         RQ_xurl = String.Format("{0}", Session["RQ_xurl"]);
-        int L_RQ_xurlltr = RQ_xurl.Length;
-        if (L_RQ_xurlltr.Equals(0)) { RQ_xurl = "0"; }
+        if (RQ_xurl.Length.Equals(0)) { RQ_xurl = "0"; }
         
         RQ_ao = String.Format("{0}", Session["RQ_ao"]);
-        int L_RQ_aoltr = RQ_ao.Length;
-        if (L_RQ_aoltr.Equals(0)) { RQ_ao = "0"; }
+        if (RQ_ao.Length.Equals(0)) { RQ_ao = "0"; }
         
         RQ_id = String.Format("{0}", Session["RQ_id"]);
-        int L_RQ_idltr = RQ_id.Length;
         // An empty id or an id of "0" both become "1".
-        if (L_RQ_idltr.Equals(0) || RQ_id.Equals("0")){ RQ_id = "1"; }
+        if (RQ_id.Length.Equals(0) || RQ_id.Equals("0")){ RQ_id = "1"; }
         
         LX_nusr = String.Format("{0}", Session["SG_nusr"]);
         LX_nmod = String.Format("{0}", Session["SG_nmod"]);

@@ -101,8 +101,7 @@ public partial class _quarimex_tra_xlsactrep : System.Web.UI.Page
         // When no value is in the session, the save token is treated as "N".
         LX_segi = String.Format("{0}", Session["SG_segi"]);
         
-        int LX_segiltr = LX_segi.Length;
-        if (LX_segiltr.Equals(0)) { LX_segi = "N"; } // Grabar-NoGrabar.
+        if (LX_segi.Length.Equals(0)) { LX_segi = "N"; } // Grabar-NoGrabar.
         LX_nusr = String.Format("{0}", Session["SG_nusr"]);
         LX_nmod = String.Format("{0}", Session["SG_nmod"]);
         LX_ntra = String.Format("{0}", Session["SG_ntra"]);
@@ -246,8 +245,7 @@ protected void lnkregr_Click(object sender, EventArgs e){Response.Redirect("quar
     protected void lnkelim_Click(object sender, EventArgs e)
     {
     string LX_errr; LX_errr = "";
-    int L_errr = lstseg.SelectedValue.Length;
-    if (L_errr.Equals(0)){LX_errr = "alert('Necesitas Seleccionar algun Formato?');"; this.Page.ClientScript.RegisterStartupScript(this.GetType(), "MiScript", LX_errr, true);return;}
+    if (lstseg.SelectedValue.Length.Equals(0)){LX_errr = "alert('Necesitas Seleccionar algun Formato?');"; this.Page.ClientScript.RegisterStartupScript(this.GetType(), "MiScript", LX_errr, true);return;}
         // The selected format is sent as the sixth parameter. The message that comes back is shown
         // in lblemp.
         W3_SQLString("EXEC quarimex$2013..dt_t$_t$lelirep @p0,@p1,@p2,@p3,@p4,@p5," + this.G_Clave, LX_nusr, LX_nmod, LX_ntra, LX_ntop, LX_nope + "|" + LX_archi, lstseg.SelectedValue);

@@ -33,18 +33,15 @@ public class t__quarimex_tra_lent : System.Web.UI.Page
         RQ_xurl = string.Format("{0}", Session["RQ_xurl"]);
         // string.Format turns a missing session entry into an empty string, so only length needs
         // checking before the "0" default.
-        int  XQ_xurl= RQ_xurl.Length;
-        if (XQ_xurl.Equals(0)){ RQ_xurl = "0"; }
+        if (RQ_xurl.Length.Equals(0)){ RQ_xurl = "0"; }
         //***************************************************
         RQ_ao = string.Format("{0}", Session["RQ_ao"]);
-        int  XQ_ao= RQ_ao.Length;
-        if (XQ_ao.Equals(0)){ RQ_ao = "0"; }
+        if (RQ_ao.Length.Equals(0)){ RQ_ao = "0"; }
         //***************************************************
         RQ_id = string.Format("{0}", Session["RQ_id"]);
-        int  XQ_id= RQ_id.Length;
         // Unlike the other request values, an id of "0" is also replaced, so the procedure never
         // receives "0" here and gets "1" instead.
-        if (XQ_id.Equals(0) || RQ_id.Equals("0")){ RQ_id = "1"; }
+        if (RQ_id.Length.Equals(0) || RQ_id.Equals("0")){ RQ_id = "1"; }
         //***************************************************
         LX_nusr=string.Format("{0}",Session["SG_nusr"]);
         LX_nmod=string.Format("{0}",Session["SG_nmod"]);

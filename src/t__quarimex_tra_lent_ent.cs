@@ -23,9 +23,9 @@ public partial class t__quarimex_tra_lent_ent : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        RQ_xurl = string.Format("{0}", Session["RQ_xurl"]); int LX_len = RQ_xurl.Length; if (LX_len.Equals(0)) { RQ_xurl = "0"; }
-        RQ_ao = string.Format("{0}", Session["RQ_ao"]); int LF_len = RQ_ao.Length; if (LF_len.Equals(0)) { RQ_ao = "0"; }
-        RQ_id = string.Format("{0}", Session["RQ_id"]); int LD_len = RQ_id.Length; if (LD_len.Equals(0) || RQ_id.Equals("0")) { RQ_id = "1"; }
+        RQ_xurl = string.Format("{0}", Session["RQ_xurl"]); if (RQ_xurl.Length.Equals(0)) { RQ_xurl = "0"; }
+        RQ_ao = string.Format("{0}", Session["RQ_ao"]); if (RQ_ao.Length.Equals(0)) { RQ_ao = "0"; }
+        RQ_id = string.Format("{0}", Session["RQ_id"]); if (RQ_id.Length.Equals(0) || RQ_id.Equals("0")) { RQ_id = "1"; }
 
         LX_nusr = string.Format("{0}", Session["SG_nusr"]);   // NUSR
         LX_nmod = string.Format("{0}", Session["SG_nmod"]);   // # Modulo

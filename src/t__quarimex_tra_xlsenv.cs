@@ -31,8 +31,7 @@ public partial class t__quarimex_tra_xlsenv : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         LX_segi = string.Format("{0}", Session["SG_segi"]);
-        int LN_segi = LX_segi.Length;
-        if (LN_segi.Equals(0)) { LX_segi = "N"; }             // Activa (S) o Desactiva (N) acciones de DEBUG.
+        if (LX_segi.Length.Equals(0)) { LX_segi = "N"; }             // Activa (S) o Desactiva (N) acciones de DEBUG.
 
         LX_nusr = string.Format("{0}", Session["SG_nusr"]);   // NUSR
         LX_nmod = string.Format("{0}", Session["SG_nmod"]);   // # Modulo

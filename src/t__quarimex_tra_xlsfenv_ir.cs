@@ -151,8 +151,7 @@ public partial class t__quarimex_tra_xlsfenv_ir : System.Web.UI.Page
     {
         string C0_scrip;
 
-        int LN_selindi = lstseg.SelectedValue.Length;
-        if (LN_selindi.Equals(0))
+        if (lstseg.SelectedValue.Length.Equals(0))
         {
             C0_scrip = "alert('Necesitas Seleccionar algun Formato?');";
             Page.ClientScript.RegisterStartupScript(this.GetType(), "MiScript", C0_scrip, true);

@@ -31,18 +31,15 @@ public class t__quarimex_tra_xxls : System.Web.UI.Page
     {
         //***************************************************
         RQ_xurl = string.Format("{0}", Session["RQ_xurl"]);
-        int  XQ_xurl= RQ_xurl.Length;
         // An empty session value becomes "0" so the procedure never gets an empty parameter.
-        if (XQ_xurl.Equals(0)){ RQ_xurl = "0"; }
+        if (RQ_xurl.Length.Equals(0)){ RQ_xurl = "0"; }
         //***************************************************
         RQ_ao = string.Format("{0}", Session["RQ_ao"]);
-        int  XQ_ao= RQ_ao.Length;
-        if (XQ_ao.Equals(0)){ RQ_ao = "0"; }
+        if (RQ_ao.Length.Equals(0)){ RQ_ao = "0"; }
         //***************************************************
         RQ_id = string.Format("{0}", Session["RQ_id"]);
-        int  XQ_id= RQ_id.Length;
         // Here an id of "0" is kept as "0" and only an empty one is defaulted.
-        if (XQ_id.Equals(0)){ RQ_id = "0"; }
+        if (RQ_id.Length.Equals(0)){ RQ_id = "0"; }
         //***************************************************
         LX_nusr=string.Format("{0}",Session["SG_nusr"]);
         LX_nmod=string.Format("{0}",Session["SG_nmod"]);

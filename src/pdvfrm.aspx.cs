@@ -10,7 +10,7 @@ using System.Data;
 
 public partial class _quarimex_tra_pdvfrm : System.Web.UI.Page
 {
-    //Control de conexion a la base de da¸tos
+    //Control de conexion a la base de datos
     SqlConnection G_ConectaBD = new SqlConnection(ConfigurationManager.AppSettings["G_DatosBD"]);
     String G_Clave = "'CLAVE_PLACEHOLDER'";
 

@@ -16,7 +16,7 @@ public partial class t__quarimex_tra_hmen : System.Web.UI.Page
     string G_Columnas;
     public string LX_body = "";
 
-    // Stroed Procedure
+    // Stored Procedure
     SqlConnection G_ConectaBD = new SqlConnection(ConfigurationManager.AppSettings["G_DatosBD"]);
     string G_Clave = "'<procedure-key>'";
 

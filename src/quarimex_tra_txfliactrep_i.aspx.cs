@@ -9,7 +9,7 @@ using System.Data.SqlClient;
 
 public partial class _quarimex_tra_txfliactrep_i : System.Web.UI.Page
 {
-    //Control de conexion a la base de da¸tos
+    //Control de conexion a la base de datos
     SqlConnection G_ConectaBD = new SqlConnection(ConfigurationManager.AppSettings["G_DatosBD"]);
     String G_Clave = "'CLAVE_PLACEHOLDER'";
 
